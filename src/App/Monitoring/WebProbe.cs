@@ -1,0 +1,31 @@
+using System;
+using System.Net;
+
+namespace App.Monitoring
+{
+    class WebProbe
+    {
+        public static void BindURL()
+        {
+            try
+            {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.baidu.com/");
+                IAsyncResult asyncResult = request.BeginGetResponse(new AsyncCallback(RespCallback), request);
+                asyncResult.AsyncWaitHandle.WaitOne();
+            }
+            catch { }
+        }
+
+        private static void RespCallback(IAsyncResult asynchronousResult)
+        {
+            try
+            {
+                HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
+                HttpWebResponse resp = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
+                HttpStatusCode code = resp.StatusCode;
+                if (resp != null) resp.Close();
+            }
+            catch { }
+        }
+    }
+}
