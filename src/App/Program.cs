@@ -9,7 +9,7 @@ namespace App
         static void Main()
         {
             Application.EnableVisualStyles();
-            Application.Run(new Form());
+            Application.Run(new MainForm());
         }
     }
 }
