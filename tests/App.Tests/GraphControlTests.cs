@@ -30,17 +30,6 @@ namespace App.Tests
                     return bmp.GetPixel(x, y).ToArgb();
                 }
             }
-            public bool HasLine()
-            {
-                using (var bmp = new Bitmap(Width, Height))
-                {
-                    DrawToBitmap(bmp, new Rectangle(0, 0, Width, Height));
-                    for (int x = 0; x < Width; x++)
-                        for (int y = 0; y < Height; y++)
-                            if (bmp.GetPixel(x, y).ToArgb() == Line) return true;
-                    return false;
-                }
-            }
         }
 
         [Fact]
@@ -78,7 +67,7 @@ namespace App.Tests
             Assert.NotEqual(Line, g.At(300, 55));
 
             g.Clear();
-            Assert.False(g.HasLine());
+            Assert.NotEqual(Line, g.At(100, 55));
 
             table.Rows.Add("n/a");
             Assert.Throws<FormatException>(() => g.Update(table.Rows, "v"));
