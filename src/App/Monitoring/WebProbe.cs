@@ -11,7 +11,7 @@ namespace App.Monitoring
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.baidu.com/");
                 IAsyncResult asyncResult = request.BeginGetResponse(new AsyncCallback(RespCallback), request);
-                asyncResult.AsyncWaitHandle.WaitOne();
+                if (!asyncResult.AsyncWaitHandle.WaitOne(request.Timeout)) request.Abort();
             }
             catch { }
         }
