@@ -92,8 +92,10 @@ namespace App.Monitoring
                     lst[i] = new PointF(x, y);
                 }
                 Color color = Color.FromArgb(0, 255, 0); //绿色
-                Pen line = new Pen(color);
-                graph.DrawLines(line, lst);
+                using (Pen line = new Pen(color))
+                {
+                    graph.DrawLines(line, lst);
+                }
             }
         }
 
@@ -144,8 +146,8 @@ namespace App.Monitoring
 
                 if (_IsShowInfo) //如果处于显示值状态线条
                 {
-                    e.Graphics.DrawLine(new Pen(Color.White), 0, _Y, this.Width, _Y);
-                    e.Graphics.DrawLine(new Pen(Color.White), _X, 0, _X, this.Height);
+                    e.Graphics.DrawLine(Pens.White, 0, _Y, this.Width, _Y);
+                    e.Graphics.DrawLine(Pens.White, _X, 0, _X, this.Height);
 
                     string showInfo = _ShowValue.ToString(StringDecryptor.Decode("3ĬȢ"));
                     float fontAjustY = 0;
@@ -162,7 +164,10 @@ namespace App.Monitoring
                     {
                         fontAjustX = -((showInfo.Length + _Unit.Length) * 10);
                     }
-                    e.Graphics.DrawString(showInfo + StringDecryptor.Decode("!") + _Unit, new Font(StringDecryptor.Decode("安乒"), 12), new SolidBrush(Color.Red), _X + fontAjustX, _Y + fontAjustY);
+                    using (Font font = new Font(StringDecryptor.Decode("安乒"), 12))
+                    {
+                        e.Graphics.DrawString(showInfo + StringDecryptor.Decode("!") + _Unit, font, Brushes.Red, _X + fontAjustX, _Y + fontAjustY);
+                    }
                 }
             }
             catch (Exception ex)
