@@ -6,7 +6,7 @@ using System.IO;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : ComponentModel.Component
     {
         private readonly string _path;
 
@@ -114,7 +114,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObject
+    public class ManagementObject : ComponentModel.Component
     {
         private readonly PropertyDataCollection _properties = new PropertyDataCollection();
 

@@ -12,13 +12,17 @@ namespace App.Monitoring
             get
             {
                 String CPUId = "";
-                ManagementClass cimobject = new ManagementClass("Win32_Processor");
-                ManagementObjectCollection moc = cimobject.GetInstances();
-                foreach (ManagementObject mo in moc)
+                using (ManagementClass cimobject = new ManagementClass("Win32_Processor"))
+                using (ManagementObjectCollection moc = cimobject.GetInstances())
                 {
-                    CPUId = mo[StringDecryptor.Decode("JŢɯͤ")].ToString();
+                    foreach (ManagementObject mo in moc)
+                    {
+                        using (mo)
+                        {
+                            CPUId = mo[StringDecryptor.Decode("JŢɯͤ")].ToString();
+                        }
+                    }
                 }
-                moc.Dispose();
                 return CPUId;
             }
         }
@@ -29,18 +33,21 @@ namespace App.Monitoring
             get
             {
                 String mbinfo = "";
-                ManagementClass cimobject = new ManagementClass("Win32_BaseBoard");
-                ManagementObjectCollection moc = cimobject.GetInstances();
-
-                foreach (ManagementObject mo in moc)
+                using (ManagementClass cimobject = new ManagementClass("Win32_BaseBoard"))
+                using (ManagementObjectCollection moc = cimobject.GetInstances())
                 {
-                    Boolean mbid = (Boolean)mo.Properties["HostingBoard"].Value;
-                    if (mbid == true)
+                    foreach (ManagementObject mo in moc)
                     {
-                        mbinfo = mo.Properties["SerialNumber"].Value.ToString();
+                        using (mo)
+                        {
+                            Boolean mbid = (Boolean)mo.Properties["HostingBoard"].Value;
+                            if (mbid == true)
+                            {
+                                mbinfo = Convert.ToString(mo.Properties["SerialNumber"].Value);
+                            }
+                        }
                     }
                 }
-                moc.Dispose();
                 return mbinfo;
             }
         }
@@ -50,17 +57,21 @@ namespace App.Monitoring
         {
             get
             {
-                ManagementClass cimobject = new ManagementClass("Win32_PhysicalMemory");
-                ManagementObjectCollection moc = cimobject.GetInstances();
                 double memoryCapacity = 0.0;
-                foreach (ManagementObject mo in moc)
+                using (ManagementClass cimobject = new ManagementClass("Win32_PhysicalMemory"))
+                using (ManagementObjectCollection moc = cimobject.GetInstances())
                 {
-                    if (mo.Properties["Capacity"].Value != null)
+                    foreach (ManagementObject mo in moc)
                     {
-                        memoryCapacity += Convert.ToDouble(mo.Properties["Capacity"].Value.ToString());
+                        using (mo)
+                        {
+                            if (mo.Properties["Capacity"].Value != null)
+                            {
+                                memoryCapacity += Convert.ToDouble(mo.Properties["Capacity"].Value.ToString());
+                            }
+                        }
                     }
                 }
-                moc.Dispose();
                 return memoryCapacity.ToString(StringDecryptor.Decode("5ĪȠ̡Т"));
             }
         }
