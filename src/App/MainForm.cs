@@ -24,9 +24,9 @@ namespace App
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            _info.Text = "CPU: " + SystemInfo.ManagementValue
-                + "\nMain board: " + SystemInfo.EnabledWmiValue
-                + "\nMemory: " + SystemInfo.TotalWmiValue
+            _info.Text = "CPU: " + SystemInfo.Processor
+                + "\nMain board: " + SystemInfo.MainBoardSerial
+                + "\nMemory: " + SystemInfo.MemoryCapacity
                 + "\nIP: " + string.Join(", ", SystemInfo.IpAddresses)
                 + "\nOS: " + SystemInfo.OsVersion;
 

@@ -7,7 +7,7 @@ namespace App.Monitoring
     class SystemInfo
     {
         //CPU
-        internal static string ManagementValue
+        internal static string Processor
         {
             get
             {
@@ -28,7 +28,7 @@ namespace App.Monitoring
         }
 
         //Main Board
-        internal static string EnabledWmiValue
+        internal static string MainBoardSerial
         {
             get
             {
@@ -40,8 +40,8 @@ namespace App.Monitoring
                     {
                         using (mo)
                         {
-                            Boolean mbid = (Boolean)mo.Properties["HostingBoard"].Value;
-                            if (mbid == true)
+                            Boolean hostingBoard = (Boolean)mo.Properties["HostingBoard"].Value;
+                            if (hostingBoard == true)
                             {
                                 mbinfo = Convert.ToString(mo.Properties["SerialNumber"].Value);
                             }
@@ -53,7 +53,7 @@ namespace App.Monitoring
         }
 
         //Memory Capacity
-        internal static string TotalWmiValue
+        internal static string MemoryCapacity
         {
             get
             {
