@@ -91,8 +91,7 @@ namespace App.Monitoring
                     y -= _ShowOffset;
                     lst[i] = new PointF(x, y);
                 }
-                Color color = Color.FromArgb(0, 255, 0); //绿色
-                using (Pen line = new Pen(color))
+                using (Pen line = new Pen(Color.FromArgb(0, 255, 0))) //绿色
                 {
                     graph.DrawLines(line, lst);
                 }
@@ -120,8 +119,7 @@ namespace App.Monitoring
                 _MaxXCount = collection.Count;
                 foreach (DataRow item in collection)
                 {
-                    float temp = System.Convert.ToSingle(item[nameColumn]);
-                    Update(temp);
+                    Update(System.Convert.ToSingle(item[nameColumn]));
                 }
                 this.Refresh();
             }

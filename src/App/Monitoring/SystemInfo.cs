@@ -81,8 +81,7 @@ namespace App.Monitoring
         {
             get
             {
-                string name = Dns.GetHostName();
-                IPHostEntry ipadrlist = Dns.GetHostEntry(name);
+                IPHostEntry ipadrlist = Dns.GetHostEntry(Dns.GetHostName());
                 string[] ipValue = new string[ipadrlist.AddressList.Length];
                 for (int i = 0; i < ipadrlist.AddressList.Length; ++i)
                 {

@@ -22,7 +22,6 @@ namespace App.Monitoring
             {
                 HttpWebRequest webRequest = (HttpWebRequest)asynchronousResult.AsyncState;
                 HttpWebResponse resp = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
-                HttpStatusCode code = resp.StatusCode;
                 if (resp != null) resp.Close();
             }
             catch { }
